@@ -1,5 +1,6 @@
 namespace TabbedMailer
 {
+    using System;
     using System.Windows.Forms;
     using System.Data.SQLite;
     using System.Windows;
@@ -37,5 +38,31 @@ namespace TabbedMailer
         private C1.Win.C1Editor.ToolStrips.C1EditorToolStripStyle c1EditorToolStripStyle1;
         private C1.Win.C1Editor.ToolStrips.C1EditorToolStripTable c1EditorToolStripTable1;
         private PictureBox pictureBox1;
+
+        public AddEditSign(Form1 mainForm, string signatureId)
+        {
+            this.mainForm = mainForm;
+            this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
+            this.signatureId = signatureId;
+            DialogLayout.Dialog(this, "Signature", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
+                "Name", this.textBox1 = new TextBox(),
+                "Text", this.textBox2 = new TextBox { Multiline = true, Height = 100 },
+                "HTML", this.c1Editor1 = new C1Editor { Height = 100 });
+            Sql.Load(this.connection, "SELECT Name, Body, Html FROM Signatures WHERE Id = @0", signatureId, this.textBox1, this.textBox2, this.c1Editor1);
+        }
+
+        private void Save(object sender, EventArgs e)
+        {
+            this.signatureName = this.textBox1.Text.Trim();
+            this.signatureText = this.textBox2.Text;
+            this.signatureHtml = this.c1Editor1.Text;
+            if (this.signatureName == string.Empty)
+            {
+                MessageBox.Show(this, "Enter the signature's name.", this.Text);
+                return;
+            }
+            Sql.Save(this.connection, "Signatures", this.signatureId, "Name, Body, Html", this.signatureName, this.signatureText, this.signatureHtml);
+            this.DialogResult = DialogResult.OK;
+        }
     }
 }

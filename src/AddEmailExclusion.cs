@@ -1,5 +1,6 @@
 namespace TabbedMailer
 {
+    using System;
     using System.Windows.Forms;
     using System.Data.SQLite;
     using System.Windows;
@@ -23,5 +24,29 @@ namespace TabbedMailer
         private Button button1;
         private Button button2;
         private PictureBox pictureBox1;
+
+        public AddEmailExclusion(Form1 mainForm, string exclusionId)
+        {
+            this.mainForm = mainForm;
+            this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
+            this.exclusionId = exclusionId;
+            DialogLayout.Dialog(this, "Exclusion", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
+                "E-mail", this.textBox1 = new TextBox(),
+                "For", this.comboBox1 = new ComboBox());
+            Sql.Bind(this.comboBox1, Sql.Table(this.connection, "SELECT 0 Id, '(all groups)' Name UNION ALL SELECT Id, Name FROM Groups"));
+            Sql.Load(this.connection, "SELECT Email, GroupId FROM Exclusions WHERE Id = @0", exclusionId, this.textBox1, this.comboBox1);
+        }
+
+        private void Save(object sender, EventArgs e)
+        {
+            this.textBox1.Text = this.textBox1.Text.Trim();
+            if (!Form1.IsEmail(this.textBox1.Text))
+            {
+                MessageBox.Show(this, "Enter a valid e-mail address.", this.Text);
+                return;
+            }
+            Sql.Save(this.connection, "Exclusions", this.exclusionId, "Email, GroupId", this.textBox1.Text, this.comboBox1.SelectedValue);
+            this.DialogResult = DialogResult.OK;
+        }
     }
 }

@@ -1,5 +1,7 @@
 namespace TabbedMailer
 {
+    using System;
+    using System.IO;
     using System.Windows.Forms;
     using System.Data.SQLite;
     using System.Windows;
@@ -27,5 +29,50 @@ namespace TabbedMailer
         private OpenFileDialog openFileDialog1;
         private Button button3;
         private ColumnHeader columnHeader2;
+
+        public Attachements(Form1 mainForm, string messageId)
+        {
+            this.mainForm = mainForm;
+            this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
+            this.messageId = messageId;
+            this.openFileDialog1 = new OpenFileDialog { Multiselect = true };
+            this.listView1 = new ListView { View = View.Details, FullRowSelect = true, Height = 200 };
+            this.listView1.Columns.Add(this.columnHeader1 = new ColumnHeader { Text = "File", Width = 320 });
+            this.listView1.Columns.Add(this.columnHeader2 = new ColumnHeader { Text = "Size", Width = 90 });
+            DialogLayout.Dialog(this, "Attachments", new[] { this.button1 = DialogLayout.Button("Add...", this.ChooseFiles), this.button3 = DialogLayout.Button("Close", null), this.button2 = DialogLayout.Button("Remove", this.RemoveFiles) },
+                "Files", this.listView1);
+            this.LoadFiles();
+        }
+
+        private void LoadFiles()
+        {
+            Sql.Fill(this.listView1, Sql.Table(this.connection, "SELECT Id, Path, Size FROM Attachments WHERE MessageId = @0", this.messageId));
+        }
+
+        private void ChooseFiles(object sender, EventArgs e)
+        {
+            if (this.openFileDialog1.ShowDialog(this) == DialogResult.OK)
+            {
+                this.AddFiles(this.openFileDialog1.FileNames);
+            }
+        }
+
+        private void AddFiles(string[] fileNames)
+        {
+            foreach (string fileName in fileNames)
+            {
+                Sql.Execute(this.connection, "INSERT INTO Attachments (MessageId, Path, Size) VALUES (@0, @1, @2)", this.messageId, fileName, new FileInfo(fileName).Length);
+            }
+            this.LoadFiles();
+        }
+
+        private void RemoveFiles(object sender, EventArgs e)
+        {
+            foreach (ListViewItem item in this.listView1.SelectedItems)
+            {
+                Sql.Execute(this.connection, "DELETE FROM Attachments WHERE Id = @0", item.Tag);
+            }
+            this.LoadFiles();
+        }
     }
 }

@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using System.Security.Cryptography;
+using System.Text;
 
 namespace TabbedMailer
 {
@@ -8,6 +11,25 @@ namespace TabbedMailer
         /// This is static, so one key array is shared by every Crypto instance for the life of the
         /// process.
         /// </summary>
-        private static byte[] keyBytes;
+        private static byte[] keyBytes = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(typeof(Crypto).FullName));
+
+        public string Encrypt(string text)
+        {
+            return Convert.ToBase64String(Transform(true, Encoding.UTF8.GetBytes(text)));
+        }
+
+        public string Decrypt(string text)
+        {
+            return Encoding.UTF8.GetString(Transform(false, Convert.FromBase64String(text)));
+        }
+
+        private static byte[] Transform(bool encrypt, byte[] data)
+        {
+            using (Aes aes = Aes.Create())
+            {
+                ICryptoTransform transform = encrypt ? aes.CreateEncryptor(keyBytes, keyBytes.Take(16).ToArray()) : aes.CreateDecryptor(keyBytes, keyBytes.Take(16).ToArray());
+                return transform.TransformFinalBlock(data, 0, data.Length);
+            }
+        }
     }
 }

@@ -1,3 +1,7 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Data.SQLite;
 using System.Windows;
@@ -38,6 +42,36 @@ namespace TabbedMailer
         private Label label6;
         private Panel panel1;
         private PictureBox pictureBox1;
+
+        public ExportGroup(Form1 mainForm, string groupId)
+        {
+            this.mainForm = mainForm;
+            this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
+            this.groupId = groupId;
+            this.saveFileDialog1 = new SaveFileDialog();
+            this.FormatComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { "E-mails, one a line", "Address fields separated by ;" }, SelectedIndex = 0 };
+            DialogLayout.Dialog(this, "Export addresses", new[] { this.button1 = DialogLayout.Button("Export", this.Export), this.button2 = DialogLayout.Button("Close", null) },
+                "Group", this.comboBox1 = new ComboBox(),
+                "Format", this.FormatComboBox,
+                "File", this.textBox1 = new TextBox(),
+                string.Empty, this.label6 = new Label());
+            Sql.Bind(this.comboBox1, Sql.Table(this.connection, "SELECT Id, Name FROM Groups"));
+            this.comboBox1.SelectedValue = long.Parse(groupId);
+        }
+
+        private void Export(object sender, EventArgs e)
+        {
+            if (this.textBox1.Text == string.Empty && this.saveFileDialog1.ShowDialog(this) == DialogResult.OK)
+            {
+                this.textBox1.Text = this.saveFileDialog1.FileName;
+            }
+            if (this.textBox1.Text != string.Empty)
+            {
+                DataTable emails = Sql.Table(this.connection, "SELECT " + Form1.EmailFields + ", Name FROM Emails WHERE GroupId = @0", this.comboBox1.SelectedValue);
+                File.WriteAllLines(this.textBox1.Text, emails.Rows.Cast<DataRow>().Select(row => this.FormatComboBox.SelectedIndex == 0 ? row[0] : string.Join(";", row.ItemArray)).Cast<string>());
+                this.label6.Text = emails.Rows.Count + " addresses written to the file.";
+            }
+        }
 
         /// <summary>
         /// Named delegate types let these calls go through Control.Invoke from a thread other than

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Windows.Forms;
 
 namespace TabbedMailer
 {
@@ -8,6 +9,14 @@ namespace TabbedMailer
         /// This implements the non-generic IComparer, which is the type ListView.ListViewItemSorter
         /// accepts, so Compare receives object arguments that have to be cast.
         /// </summary>
-        private NumberCaseInsensitiveComparer comparer;
+        private NumberCaseInsensitiveComparer comparer = new NumberCaseInsensitiveComparer();
+
+        public int Compare(object x, object y)
+        {
+            ListViewItem a = (ListViewItem)x;
+            ListViewItem b = (ListViewItem)y;
+            int result = a.ImageIndex.CompareTo(b.ImageIndex);
+            return result != 0 ? result : this.comparer.Compare(a.Text, b.Text);
+        }
     }
 }

@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Data.SQLite;
 using System.Windows;
@@ -83,6 +87,94 @@ namespace TabbedMailer
         private Panel panel2;
         private Button nextButon;
         private PictureBox pictureBox1;
+
+        public ImportGroup(Form1 mainForm, string groupId)
+        {
+            this.mainForm = mainForm;
+            this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
+            this.groupId = groupId;
+            this.InitializeComponent();
+            Sql.Bind(this.comboBox1, Sql.Table(this.connection, "SELECT Id, Name FROM Groups"));
+            this.comboBox1.SelectedValue = long.Parse(groupId);
+        }
+
+        private ComboBox[] Columns()
+        {
+            return new[] { this.minEmailTextBox, this.minCityComboBox, this.minCityCodeComboBox, this.minCountryComboBox, this.minStreetComboBox, this.minPhoneComboBox, this.minRelationComboBox, this.minZodiaComboBox, this.minBirthComboBox, this.minEntryComboBox };
+        }
+
+        private void InitializeComponent()
+        {
+            this.openFileDialog1 = new OpenFileDialog();
+            this.SourceComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { "Comma (,)", "Semicolon (;)", "Tab" }, SelectedIndex = 0 };
+            this.minEmailTextBox = new ComboBox();
+            this.minCityComboBox = new ComboBox();
+            this.minCityCodeComboBox = new ComboBox();
+            this.minCountryComboBox = new ComboBox();
+            this.minStreetComboBox = new ComboBox();
+            this.minPhoneComboBox = new ComboBox();
+            this.minRelationComboBox = new ComboBox();
+            this.minZodiaComboBox = new ComboBox();
+            this.minBirthComboBox = new ComboBox();
+            this.minEntryComboBox = new ComboBox();
+            foreach (ComboBox combo in this.Columns())
+            {
+                combo.DropDownStyle = ComboBoxStyle.DropDownList;
+                combo.Items.AddRange(new object[] { "(none)", 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 });
+                combo.SelectedIndex = combo == this.minEmailTextBox ? 1 : 0;
+            }
+            object[] rows = { "Into group", this.comboBox1 = new ComboBox(), "Separator", this.SourceComboBox, "File", this.label13 = new Label() };
+            rows = rows.Concat(Form1.EmailFields.Split(',').Zip(this.Columns(), (field, combo) => new object[] { field.Trim() + " column", combo }).SelectMany(row => row))
+                .Concat(new object[] { "Imported", this.label16 = new Label(), "Faulty", this.label17 = new Label(), "Line", this.label18 = new Label() }).ToArray();
+            DialogLayout.Dialog(this, "Import addresses", new[] { this.button2 = DialogLayout.Button("Import", this.Import), this.button3 = DialogLayout.Button("Close", null), this.button1 = DialogLayout.Button("Choose file...", this.ChooseFile) }, rows);
+        }
+
+        private void ChooseFile(object sender, EventArgs e)
+        {
+            this.openFileDialog1.ShowDialog(this);
+            this.label13.Text = this.openFileDialog1.FileName;
+        }
+
+        private void Import(object sender, EventArgs e)
+        {
+            if (this.openFileDialog1.FileName == string.Empty)
+            {
+                MessageBox.Show(this, "Choose the file to import.", this.Text);
+                return;
+            }
+            string[] lines = File.ReadAllLines(this.openFileDialog1.FileName);
+            char separator = ",;\t"[this.SourceComboBox.SelectedIndex];
+            int[] columns = this.Columns().Select(combo => combo.SelectedIndex).ToArray();
+            object group = this.comboBox1.SelectedValue;
+            this.button2.Enabled = false;
+            new Thread(() => this.Import(lines, separator, columns, group)).Start();
+        }
+
+        private void Import(string[] lines, char separator, int[] columns, object group)
+        {
+            int imported = 0;
+            int faulty = 0;
+            using (SQLiteTransaction transaction = this.connection.BeginTransaction())
+            {
+                for (int line = 0; line < lines.Length; line++)
+                {
+                    string[] cells = lines[line].Split(separator);
+                    object[] values = columns.Select(column => column > 0 && column <= cells.Length ? cells[column - 1].Trim(' ', '"') : string.Empty).ToArray();
+                    if (Form1.IsEmail((string)values[0]))
+                    {
+                        Sql.Save(this.connection, "Emails", null, Form1.EmailFields + ", GroupId", values.Concat(new[] { group }).ToArray());
+                        this.Invoke(new LabelSetAllCallback(text => this.label16.Text = text), (++imported).ToString());
+                    }
+                    else
+                    {
+                        this.Invoke(new LabelSetErrorCallback(text => this.label17.Text = text), (++faulty).ToString());
+                    }
+                    this.Invoke(new LabelSetNowCallback(text => this.label18.Text = text), (line + 1).ToString());
+                }
+                transaction.Commit();
+            }
+            this.Invoke(new MethodInvoker(() => this.button2.Enabled = true));
+        }
 
         /// <summary>
         /// The counts are passed as strings, ready to assign to a label's Text, so the caller does

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using System.Data.SQLite;
 using System.Windows;
@@ -27,5 +28,32 @@ namespace TabbedMailer
         private Button button2;
         private Label label5;
         private LinkLabel linkLabel1;
+
+        public RegisterProduct(Form1 mainForm)
+        {
+            this.mainForm = mainForm;
+            DialogLayout.Dialog(this, "Register TabbedMailer", new[] { this.button1 = DialogLayout.Button("Register", this.Register), this.button2 = DialogLayout.Button("Close", null) },
+                "Name", this.textBox1 = new TextBox(),
+                "E-mail", this.textBox2 = new TextBox(),
+                "Product key", this.textBox3 = new TextBox());
+        }
+
+        private void Register(object sender, EventArgs e)
+        {
+            string key = this.textBox3.Text.Trim();
+            if (key == string.Empty)
+            {
+                MessageBox.Show(this, "Enter the product key.", this.Text);
+            }
+            else if (ProductKeyCheck.IsValid(this.textBox1.Text, this.textBox2.Text, key))
+            {
+                this.productKey = key;
+                this.DialogResult = DialogResult.OK;
+            }
+            else
+            {
+                MessageBox.Show(this, "The product key is not valid.", this.Text);
+            }
+        }
     }
 }
