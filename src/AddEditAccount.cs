@@ -66,68 +66,35 @@ namespace TabbedMailer
             this.mainForm = mainForm;
             this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
             this.accountId = accountId;
-            this.InitializeComponent();
+            DialogLayout.Dialog(this, "E-mail account", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null), this.button3 = DialogLayout.Button("Send a test mail", this.SendTestMail) },
+                "Account name", this.textBox1 = new TextBox(), "Sender address", this.textBox2 = new TextBox(),
+                "SMTP server", this.textBox3 = new TextBox(), "Port", this.textBox4 = new TextBox { Text = "25" },
+                "User name", this.textBox5 = new TextBox(), "Password", this.textBox6 = new TextBox { UseSystemPasswordChar = true },
+                string.Empty, this.checkBox1 = new CheckBox { Text = "Use SSL" });
             Sql.Load(this.connection, "SELECT Name, Email, Server, Port, UserName, Password, Ssl FROM Accounts WHERE Id = @0", accountId, this.textBox1, this.textBox2, this.textBox3, this.textBox4, this.textBox5, this.textBox6, this.checkBox1);
             this.textBox6.Text = accountId == null ? string.Empty : new Crypto().Decrypt(this.textBox6.Text);
         }
 
-        private void InitializeComponent()
-        {
-            DialogLayout.Dialog(this, "E-mail account", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null), this.button3 = DialogLayout.Button("Send a test mail", this.SendTestMail) },
-                "Account name", this.textBox1 = new TextBox(),
-                "Sender address", this.textBox2 = new TextBox(),
-                "SMTP server", this.textBox3 = new TextBox(),
-                "Port", this.textBox4 = new TextBox { Text = "25" },
-                "User name", this.textBox5 = new TextBox(),
-                "Password", this.textBox6 = new TextBox { UseSystemPasswordChar = true },
-                string.Empty, this.checkBox1 = new CheckBox { Text = "Use SSL" });
-        }
-
-        private bool Refused()
-        {
-            bool refused = this.textBox2.Text.Trim() == string.Empty || this.textBox3.Text.Trim() == string.Empty;
-            if (refused)
-            {
-                MessageBox.Show(this, "Enter the sender address and the SMTP server.", this.Text);
-            }
-            return refused;
-        }
-
         private void Save(object sender, EventArgs e)
         {
-            if (!this.Refused())
-            {
-                Sql.Save(this.connection, "Accounts", this.accountId, "Name, Email, Server, Port, UserName, Password, Ssl", this.textBox1.Text, this.textBox2.Text.Trim(), this.textBox3.Text.Trim(),
-                    int.TryParse(this.textBox4.Text, out int port) ? port : 25, this.textBox5.Text, new Crypto().Encrypt(this.textBox6.Text), this.checkBox1.Checked ? 1 : 0);
-                this.DialogResult = DialogResult.OK;
-            }
+            DialogLayout.Accept(this, this.textBox2.Text.Trim() == string.Empty || this.textBox3.Text.Trim() == string.Empty ? "Enter the sender address and the SMTP server." : null,
+                () => Sql.Save(this.connection, "Accounts", this.accountId, "Name, Email, Server, Port, UserName, Password, Ssl", this.textBox1.Text, this.textBox2.Text.Trim(), this.textBox3.Text.Trim(),
+                    int.TryParse(this.textBox4.Text, out int port) ? port : 25, this.textBox5.Text, new Crypto().Encrypt(this.textBox6.Text), this.checkBox1.Checked ? 1 : 0));
         }
 
         private void SendTestMail(object sender, EventArgs e)
         {
-            if (this.Refused())
-            {
-                return;
-            }
-            string address = this.textBox2.Text.Trim();
-            string[] server = { this.textBox3.Text.Trim(), this.textBox4.Text, this.textBox5.Text, this.textBox6.Text };
+            string[] values = { this.textBox2.Text.Trim(), this.textBox3.Text.Trim(), this.textBox5.Text, this.textBox6.Text };
+            int.TryParse(this.textBox4.Text, out int port);
             bool ssl = this.checkBox1.Checked;
             this.button3.Enabled = false;
             this.workerThread = new Thread(() =>
             {
-                string result = "The test mail was sent to " + address + ".";
-                try
-                {
-                    Form1.SendMail(server[0], int.Parse(server[1]), ssl, server[2], server[3], new MailMessage(address, address, "TabbedMailer test mail", "This is a test mail from TabbedMailer."));
-                }
-                catch (Exception exception)
-                {
-                    result = "The test mail failed: " + exception.Message;
-                }
+                string result = Form1.SendMail(values[1], port, ssl, values[2], values[3], () => new MailMessage(values[0], values[0], "TabbedMailer test", "A test mail."));
                 this.Invoke(new GenerateButtonCallback(() =>
                 {
                     this.button3.Enabled = true;
-                    MessageBox.Show(this, result, this.Text);
+                    MessageBox.Show(this, "Test mail: " + result, this.Text);
                 }));
             });
             this.workerThread.Start();

@@ -72,7 +72,13 @@ namespace TabbedMailer
             this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
             this.emailId = emailId;
             this.groupId = groupId;
-            this.InitializeComponent();
+            DialogLayout.Dialog(this, "Address", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
+                "Name", this.textBox1 = new TextBox(), "E-mail", this.textBox2 = new TextBox(),
+                "City", this.textBox3 = new TextBox(), "City code", this.textBox4 = new TextBox(),
+                "Country", this.textBox5 = new TextBox(), "Street", this.textBox6 = new TextBox(),
+                "Phone", this.textBox7 = new TextBox(), "Relation", this.textBox8 = new TextBox(),
+                "Zodiac", this.textBox9 = new TextBox(), "Birth", this.textBox10 = new TextBox(),
+                "Entry", this.textBox11 = new TextBox());
             Sql.Load(this.connection, "SELECT Name, " + Form1.EmailFields + " FROM Emails WHERE Id = @0", emailId, this.Boxes());
         }
 
@@ -81,32 +87,11 @@ namespace TabbedMailer
             return new[] { this.textBox1, this.textBox2, this.textBox3, this.textBox4, this.textBox5, this.textBox6, this.textBox7, this.textBox8, this.textBox9, this.textBox10, this.textBox11 };
         }
 
-        private void InitializeComponent()
-        {
-            DialogLayout.Dialog(this, "Address", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
-                "Name", this.textBox1 = new TextBox(),
-                "E-mail", this.textBox2 = new TextBox(),
-                "City", this.textBox3 = new TextBox(),
-                "City code", this.textBox4 = new TextBox(),
-                "Country", this.textBox5 = new TextBox(),
-                "Street", this.textBox6 = new TextBox(),
-                "Phone", this.textBox7 = new TextBox(),
-                "Relation", this.textBox8 = new TextBox(),
-                "Zodiac", this.textBox9 = new TextBox(),
-                "Birth", this.textBox10 = new TextBox(),
-                "Entry", this.textBox11 = new TextBox());
-        }
-
         private void Save(object sender, EventArgs e)
         {
             this.textBox2.Text = this.textBox2.Text.Trim();
-            if (!Form1.IsEmail(this.textBox2.Text))
-            {
-                MessageBox.Show(this, "Enter a valid e-mail address.", this.Text);
-                return;
-            }
-            Sql.Save(this.connection, "Emails", this.emailId, "Name, " + Form1.EmailFields + ", GroupId", this.Boxes().Select(box => box.Text).Concat(new[] { this.groupId }).ToArray());
-            this.DialogResult = DialogResult.OK;
+            DialogLayout.Accept(this, Form1.IsEmail(this.textBox2.Text) ? null : "Enter a valid e-mail address.",
+                () => Sql.Save(this.connection, "Emails", this.emailId, "Name, " + Form1.EmailFields + ", GroupId", this.Boxes().Select(box => box.Text).Concat(new[] { this.groupId }).ToArray()));
         }
     }
 }

@@ -55,46 +55,19 @@ namespace TabbedMailer
             this.mainForm = mainForm;
             this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
             this.messageId = messageId;
-            this.InitializeComponent();
+            DialogLayout.Dialog(this, "Message", new[] { this.button1 = DialogLayout.Button("Save", (sender, e) => this.Save(0)), this.button2 = DialogLayout.Button("Cancel", null), this.button3 = DialogLayout.Button("Save as draft", (sender, e) => this.Save(1)) },
+                "Subject", this.textBox1 = new TextBox(), "Account", this.comboBox1 = new ComboBox(),
+                "Signature", this.comboBox2 = new ComboBox(), "HTML body", this.c1Editor1 = new C1.Win.C1Editor.C1Editor { Height = 150 },
+                "Text body", this.textBox2 = new TextBox { Multiline = true, AcceptsReturn = true, Height = 120 });
             Sql.Bind(this.comboBox1, Sql.Table(this.connection, "SELECT 0 Id, '(active accounts in turn)' Name UNION ALL SELECT Id, Name FROM Accounts"));
             Sql.Bind(this.comboBox2, Sql.Table(this.connection, "SELECT 0 Id, '(none)' Name UNION ALL SELECT Id, Name FROM Signatures"));
             Sql.Load(this.connection, "SELECT Subject, AccountId, SignatureId, Html, Body FROM Messages WHERE Id = @0", messageId, this.textBox1, this.comboBox1, this.comboBox2, this.c1Editor1, this.textBox2);
         }
 
-        private void InitializeComponent()
+        private void Save(int draft)
         {
-            this.tabControl1 = new TabControl { Height = 260 };
-            this.tabControl1.TabPages.Add(this.tabPage1 = new TabPage("HTML"));
-            this.tabControl1.TabPages.Add(this.tabPage2 = new TabPage("Text"));
-            this.tabPage1.Controls.Add(this.c1Editor1 = new C1.Win.C1Editor.C1Editor { Dock = DockStyle.Fill });
-            this.tabPage2.Controls.Add(this.textBox2 = new TextBox { Multiline = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill });
-            DialogLayout.Dialog(this, "Message", new[] { this.button1 = DialogLayout.Button("Save", (sender, e) => this.Save(0, DialogResult.OK)), this.button2 = DialogLayout.Button("Cancel", null),
-                this.button3 = DialogLayout.Button("Save as draft", (sender, e) => this.Save(1, DialogResult.OK)), this.button4 = DialogLayout.Button("Attachments...", this.OpenAttachments) },
-                "Subject", this.textBox1 = new TextBox(),
-                "Account", this.comboBox1 = new ComboBox(),
-                "Signature", this.comboBox2 = new ComboBox(),
-                string.Empty, this.tabControl1);
-        }
-
-        private bool Save(int draft, DialogResult result)
-        {
-            if (this.textBox1.Text.Trim() == string.Empty)
-            {
-                MessageBox.Show(this, "Enter the subject.", this.Text);
-                return false;
-            }
-            this.messageId = Sql.Save(this.connection, "Messages", this.messageId, "Subject, AccountId, SignatureId, Html, Body, Draft",
-                this.textBox1.Text.Trim(), this.comboBox1.SelectedValue, this.comboBox2.SelectedValue, this.c1Editor1.Text, this.textBox2.Text, draft);
-            this.DialogResult = result;
-            return true;
-        }
-
-        private void OpenAttachments(object sender, EventArgs e)
-        {
-            if (this.messageId != null || this.Save(0, DialogResult.None))
-            {
-                new Attachements(this.mainForm, this.messageId).ShowDialog(this);
-            }
+            DialogLayout.Accept(this, this.textBox1.Text.Trim() == string.Empty ? "Enter the subject." : null, () => Sql.Save(this.connection, "Messages", this.messageId,
+                "Subject, AccountId, SignatureId, Html, Body, Draft", this.textBox1.Text.Trim(), this.comboBox1.SelectedValue, this.comboBox2.SelectedValue, this.c1Editor1.Text, this.textBox2.Text, draft));
         }
     }
 }

@@ -45,8 +45,7 @@ namespace TabbedMailer
             this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
             this.signatureId = signatureId;
             DialogLayout.Dialog(this, "Signature", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
-                "Name", this.textBox1 = new TextBox(),
-                "Text", this.textBox2 = new TextBox { Multiline = true, Height = 100 },
+                "Name", this.textBox1 = new TextBox(), "Text", this.textBox2 = new TextBox { Multiline = true, AcceptsReturn = true, Height = 100 },
                 "HTML", this.c1Editor1 = new C1Editor { Height = 100 });
             Sql.Load(this.connection, "SELECT Name, Body, Html FROM Signatures WHERE Id = @0", signatureId, this.textBox1, this.textBox2, this.c1Editor1);
         }
@@ -56,13 +55,7 @@ namespace TabbedMailer
             this.signatureName = this.textBox1.Text.Trim();
             this.signatureText = this.textBox2.Text;
             this.signatureHtml = this.c1Editor1.Text;
-            if (this.signatureName == string.Empty)
-            {
-                MessageBox.Show(this, "Enter the signature's name.", this.Text);
-                return;
-            }
-            Sql.Save(this.connection, "Signatures", this.signatureId, "Name, Body, Html", this.signatureName, this.signatureText, this.signatureHtml);
-            this.DialogResult = DialogResult.OK;
+            DialogLayout.Accept(this, this.signatureName == string.Empty ? "Enter the signature's name." : null, () => Sql.Save(this.connection, "Signatures", this.signatureId, "Name, Body, Html", this.signatureName, this.signatureText, this.signatureHtml));
         }
     }
 }

@@ -35,8 +35,7 @@ namespace TabbedMailer
             this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
             this.groupId = groupId;
             DialogLayout.Dialog(this, "Group", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
-                "Name", this.textBox1 = new TextBox(),
-                string.Empty, this.checkBox1 = new CheckBox { Text = "Mark to send" });
+                "Name", this.textBox1 = new TextBox(), string.Empty, this.checkBox1 = new CheckBox { Text = "Mark to send" });
             Sql.Load(this.connection, "SELECT Name, Active FROM Groups WHERE Id = @0", groupId, this.textBox1, this.checkBox1);
         }
 
@@ -44,13 +43,7 @@ namespace TabbedMailer
         {
             this.groupName = this.textBox1.Text.Trim();
             this.groupActive = this.checkBox1.Checked ? "1" : "0";
-            if (this.groupName == string.Empty)
-            {
-                MessageBox.Show(this, "Enter the group's name.", this.Text);
-                return;
-            }
-            Sql.Save(this.connection, "Groups", this.groupId, "Name, Active", this.groupName, this.groupActive);
-            this.DialogResult = DialogResult.OK;
+            DialogLayout.Accept(this, this.groupName == string.Empty ? "Enter the group's name." : null, () => Sql.Save(this.connection, "Groups", this.groupId, "Name, Active", this.groupName, this.groupActive));
         }
     }
 }

@@ -31,22 +31,15 @@ namespace TabbedMailer
             this.connection = Sql.Open(this, this.connectionString = mainForm.DbConnection.ConnectionString);
             this.exclusionId = exclusionId;
             DialogLayout.Dialog(this, "Exclusion", new[] { this.button1 = DialogLayout.Button("OK", this.Save), this.button2 = DialogLayout.Button("Cancel", null) },
-                "E-mail", this.textBox1 = new TextBox(),
-                "For", this.comboBox1 = new ComboBox());
+                "E-mail", this.textBox1 = new TextBox(), "For", this.comboBox1 = new ComboBox());
             Sql.Bind(this.comboBox1, Sql.Table(this.connection, "SELECT 0 Id, '(all groups)' Name UNION ALL SELECT Id, Name FROM Groups"));
             Sql.Load(this.connection, "SELECT Email, GroupId FROM Exclusions WHERE Id = @0", exclusionId, this.textBox1, this.comboBox1);
         }
 
         private void Save(object sender, EventArgs e)
         {
-            this.textBox1.Text = this.textBox1.Text.Trim();
-            if (!Form1.IsEmail(this.textBox1.Text))
-            {
-                MessageBox.Show(this, "Enter a valid e-mail address.", this.Text);
-                return;
-            }
-            Sql.Save(this.connection, "Exclusions", this.exclusionId, "Email, GroupId", this.textBox1.Text, this.comboBox1.SelectedValue);
-            this.DialogResult = DialogResult.OK;
+            string email = this.textBox1.Text.Trim();
+            DialogLayout.Accept(this, Form1.IsEmail(email) ? null : "Enter a valid e-mail address.", () => Sql.Save(this.connection, "Exclusions", this.exclusionId, "Email, GroupId", email, this.comboBox1.SelectedValue));
         }
     }
 }

@@ -1,7 +1,6 @@
 namespace TabbedMailer
 {
     using System;
-    using System.IO;
     using System.Windows.Forms;
     using System.Data.SQLite;
     using System.Windows;
@@ -37,8 +36,7 @@ namespace TabbedMailer
             this.messageId = messageId;
             this.openFileDialog1 = new OpenFileDialog { Multiselect = true };
             this.listView1 = new ListView { View = View.Details, FullRowSelect = true, Height = 200 };
-            this.listView1.Columns.Add(this.columnHeader1 = new ColumnHeader { Text = "File", Width = 320 });
-            this.listView1.Columns.Add(this.columnHeader2 = new ColumnHeader { Text = "Size", Width = 90 });
+            this.listView1.Columns.Add("File", 420);
             DialogLayout.Dialog(this, "Attachments", new[] { this.button1 = DialogLayout.Button("Add...", this.ChooseFiles), this.button3 = DialogLayout.Button("Close", null), this.button2 = DialogLayout.Button("Remove", this.RemoveFiles) },
                 "Files", this.listView1);
             this.LoadFiles();
@@ -46,7 +44,7 @@ namespace TabbedMailer
 
         private void LoadFiles()
         {
-            Sql.Fill(this.listView1, Sql.Table(this.connection, "SELECT Id, Path, Size FROM Attachments WHERE MessageId = @0", this.messageId));
+            Sql.Fill(this.listView1, Sql.Table(this.connection, "SELECT Id, Path FROM Attachments WHERE MessageId = @0", this.messageId));
         }
 
         private void ChooseFiles(object sender, EventArgs e)
@@ -61,7 +59,7 @@ namespace TabbedMailer
         {
             foreach (string fileName in fileNames)
             {
-                Sql.Execute(this.connection, "INSERT INTO Attachments (MessageId, Path, Size) VALUES (@0, @1, @2)", this.messageId, fileName, new FileInfo(fileName).Length);
+                Sql.Execute(this.connection, "INSERT INTO Attachments (MessageId, Path) VALUES (@0, @1)", this.messageId, fileName);
             }
             this.LoadFiles();
         }

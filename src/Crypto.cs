@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -27,8 +26,7 @@ namespace TabbedMailer
         {
             using (Aes aes = Aes.Create())
             {
-                ICryptoTransform transform = encrypt ? aes.CreateEncryptor(keyBytes, keyBytes.Take(16).ToArray()) : aes.CreateDecryptor(keyBytes, keyBytes.Take(16).ToArray());
-                return transform.TransformFinalBlock(data, 0, data.Length);
+                return (encrypt ? aes.CreateEncryptor(keyBytes, new byte[16]) : aes.CreateDecryptor(keyBytes, new byte[16])).TransformFinalBlock(data, 0, data.Length);
             }
         }
     }

@@ -51,12 +51,7 @@ namespace TabbedMailer
             this.saveFileDialog1 = new SaveFileDialog();
             this.FormatComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { "E-mails, one a line", "Address fields separated by ;" }, SelectedIndex = 0 };
             DialogLayout.Dialog(this, "Export addresses", new[] { this.button1 = DialogLayout.Button("Export", this.Export), this.button2 = DialogLayout.Button("Close", null) },
-                "Group", this.comboBox1 = new ComboBox(),
-                "Format", this.FormatComboBox,
-                "File", this.textBox1 = new TextBox(),
-                string.Empty, this.label6 = new Label());
-            Sql.Bind(this.comboBox1, Sql.Table(this.connection, "SELECT Id, Name FROM Groups"));
-            this.comboBox1.SelectedValue = long.Parse(groupId);
+                "Format", this.FormatComboBox, "File", this.textBox1 = new TextBox());
         }
 
         private void Export(object sender, EventArgs e)
@@ -67,9 +62,9 @@ namespace TabbedMailer
             }
             if (this.textBox1.Text != string.Empty)
             {
-                DataTable emails = Sql.Table(this.connection, "SELECT " + Form1.EmailFields + ", Name FROM Emails WHERE GroupId = @0", this.comboBox1.SelectedValue);
+                DataTable emails = Sql.Table(this.connection, "SELECT " + Form1.EmailFields + ", Name FROM Emails WHERE GroupId = @0", this.groupId);
                 File.WriteAllLines(this.textBox1.Text, emails.Rows.Cast<DataRow>().Select(row => this.FormatComboBox.SelectedIndex == 0 ? row[0] : string.Join(";", row.ItemArray)).Cast<string>());
-                this.label6.Text = emails.Rows.Count + " addresses written to the file.";
+                MessageBox.Show(this, emails.Rows.Count + " addresses written to the file.", this.Text);
             }
         }
 

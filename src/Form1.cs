@@ -396,18 +396,13 @@ namespace TabbedMailer
             "CREATE TABLE IF NOT EXISTS Emails (Id INTEGER PRIMARY KEY, GroupId INTEGER, Name, " + EmailFields + ");" +
             "CREATE TABLE IF NOT EXISTS Exclusions (Id INTEGER PRIMARY KEY, Email, GroupId INTEGER, Active DEFAULT 1);" +
             "CREATE TABLE IF NOT EXISTS Messages (Id INTEGER PRIMARY KEY, Subject, AccountId INTEGER, SignatureId INTEGER, Html, Body, Draft, Active DEFAULT 1);" +
-            "CREATE TABLE IF NOT EXISTS Attachments (Id INTEGER PRIMARY KEY, MessageId INTEGER, Path, Size);" +
+            "CREATE TABLE IF NOT EXISTS Attachments (Id INTEGER PRIMARY KEY, MessageId INTEGER, Path);" +
             "CREATE TABLE IF NOT EXISTS Signatures (Id INTEGER PRIMARY KEY, Name, Body, Html, Active DEFAULT 1);" +
             "CREATE TABLE IF NOT EXISTS History (Id INTEGER PRIMARY KEY, Sent, Email, Subject, Status, MessageId);";
 
-        /// <summary>
-        /// The address fields that the import and export name, in this order.
-        /// </summary>
         internal const string EmailFields = "Email, City, CityCode, Country, Street, Phone, Relation, Zodiac, Birth, Entry";
 
-        private const string MessagesQuery =
-            "SELECT m.Id, m.Active, Subject, IFNULL(a.Name, '(in turn)'), IFNULL(s.Name, ''), (SELECT COUNT(*) FROM Attachments WHERE MessageId = m.Id) " +
-            "FROM Messages m LEFT JOIN Accounts a ON a.Id = AccountId LEFT JOIN Signatures s ON s.Id = SignatureId WHERE Draft = @0 ORDER BY ";
+        private const string MessagesQuery = "SELECT Id, Active, Subject, (SELECT COUNT(*) FROM Attachments WHERE MessageId = m.Id) FROM Messages m WHERE Draft = @0 ORDER BY ";
 
         public Form1()
             : this(Path.Combine(Application.UserAppDataPath, "TabbedMailer.db"))
@@ -431,92 +426,77 @@ namespace TabbedMailer
             return Regex.IsMatch(text, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
         }
 
-        internal static void SendMail(string server, int port, bool ssl, string userName, string password, MailMessage mail)
+        /// <summary>
+        /// Sends the mail that mail() makes and tells "Sent" or why it failed.
+        /// </summary>
+        internal static string SendMail(string server, int port, bool ssl, string userName, string password, Func<MailMessage> mail)
         {
-            using (SmtpClient client = new SmtpClient(server, port) { EnableSsl = ssl })
+            try
             {
-                if (userName != string.Empty)
+                using (SmtpClient client = new SmtpClient(server, port) { EnableSsl = ssl })
+                using (MailMessage message = mail())
                 {
-                    client.Credentials = new NetworkCredential(userName, password);
+                    client.Credentials = userName == string.Empty ? null : new NetworkCredential(userName, password);
+                    client.Send(message);
                 }
-                client.Send(mail);
+                return "Sent";
+            }
+            catch (Exception exception)
+            {
+                return "Failed: " + exception.Message;
             }
         }
 
         private void InitializeComponent()
         {
             this.imageListTabbedControlAccounts = new ImageList();
-            foreach (Color color in new[] { Color.Silver, Color.LimeGreen })
-            {
-                Bitmap image = new Bitmap(16, 16);
-                Graphics.FromImage(image).Clear(color);
-                this.imageListTabbedControlAccounts.Images.Add(image);
-            }
-            this.listView1 = this.List(this.columnSorter1 = new ListViewColumnSorter(), "Name", "E-mail", "Server", "Active");
+            this.imageListTabbedControlAccounts.Images.AddRange(new Image[] { SystemIcons.Hand.ToBitmap(), SystemIcons.Information.ToBitmap() });
+            this.listView1 = this.List(this.columnSorter1 = new ListViewColumnSorter(), null, "Name", "E-mail", "Server", "Port");
             this.listView1.SmallImageList = this.imageListTabbedControlAccounts;
-            this.listView2 = this.List(this.columnSorter2 = new ListViewColumnSorter(), "E-mail", "Group");
-            this.listViewMessages = this.List(this.columnSorter3 = new ListViewColumnSorter(), "Subject", "Account", "Signature", "Attachments");
-            this.listViewDrafts2 = this.List(null, "Subject", "Account", "Signature", "Attachments");
+            this.listView2 = this.List(this.columnSorter2 = new ListViewColumnSorter(), "Exclusions", "E-mail", "Group");
+            this.listViewMessages = this.List(this.columnSorter3 = new ListViewColumnSorter(), "Messages", "Subject", "Attachments");
+            this.listViewDrafts2 = this.List(null, "Messages", "Subject", "Attachments");
             this.listViewDrafts2.ColumnClick += this.SortDrafts;
-            this.listViewDownloadSignatures = this.List(this.columnSorter4 = new ListViewColumnSorter(), "Name", "Text", "HTML");
-            this.listViewSendingNow = this.List(new ListViewColumnSorter(), "Account", "E-mail", "Name", "Group");
-            this.listViewSendingHistory = this.List(this.columnSorter5 = new ListViewColumnSorter(), "Date", "E-mail", "Subject", "Status");
-            this.Checks(this.listView2, "Exclusions");
-            this.Checks(this.listViewMessages, "Messages");
-            this.Checks(this.listViewDrafts2, "Messages");
-            this.Checks(this.listViewDownloadSignatures, "Signatures");
-            this.listView1.DoubleClick += this.Edit(this.listView1, id => new AddEditAccount(this, id));
+            this.listViewDownloadSignatures = this.List(this.columnSorter4 = new ListViewColumnSorter(), "Signatures", "Name", "Text", "HTML");
+            this.listViewSendingNow = this.List(new ListViewColumnSorter(), null, "Account", "E-mail", "Name", "Group");
+            this.listViewSendingHistory = this.List(this.columnSorter5 = new ListViewColumnSorter(), null, "Date", "E-mail", "Subject", "Status");
             this.listView2.DoubleClick += this.Edit(this.listView2, id => new AddEmailExclusion(this, id));
-            this.listViewMessages.DoubleClick += this.Edit(this.listViewMessages, id => new AddEditMessage(this, id));
-            this.listViewDrafts2.DoubleClick += this.Edit(this.listViewDrafts2, id => new AddEditMessage(this, id));
-            this.listViewDownloadSignatures.DoubleClick += this.Edit(this.listViewDownloadSignatures, id => new AddEditSign(this, id));
 
-            this.contextMenuEmailAccounts = this.Menu(this.listView1,
+            EventHandler attachments = this.Edit(this.listViewMessages, id => new Attachements(this, id));
+            EventHandler deleteAccounts = this.ForSelected(this.listView1, "DELETE FROM Accounts WHERE Id = @0");
+            this.contextMenuEmailAccounts = this.ShortcutMenu(this.listView1,
                 this.contextMenuEmailAccountsActive = this.Item("Active", this.SetActive(this.listView1, "Accounts", 1)),
                 this.contextMenuEmailAccountsNotActive = this.Item("Not active", this.SetActive(this.listView1, "Accounts", 0)),
                 this.contextMenuEmailAccountsEdit = this.Item("Edit", this.Edit(this.listView1, id => new AddEditAccount(this, id))),
-                this.contextMenuEmailAccountsDelete = this.Item("Delete", this.ForSelected(this.listView1, "DELETE FROM Accounts WHERE Id = @0")));
-            this.contextMenuGroup = this.Menu(null,
+                this.contextMenuEmailAccountsDelete = this.Item("Delete", deleteAccounts));
+            this.contextMenuGroup = this.ShortcutMenu(null,
                 this.toolStripMenuItem39 = this.Item("Delete address", (sender, e) => this.ForSelected((ListView)this.tabControlGroupMail.SelectedTab.Controls[0], "DELETE FROM Emails WHERE Id = @0")(sender, e)),
                 this.contextMenuGroupEdit = this.Item("Edit group", this.ForGroup(groupId => new AddEditrGroup(this, groupId))),
                 this.contextMenuGroupDelete = this.Item("Delete group", (sender, e) => this.Execute("DELETE FROM Emails WHERE GroupId = @0; DELETE FROM Groups WHERE Id = @0", this.tabControlGroupMail.SelectedTab?.Tag)));
             EventHandler exclusionsOn = this.SetActive(this.listView2, "Exclusions", 1);
             EventHandler exclusionsOff = this.SetActive(this.listView2, "Exclusions", 0);
-            this.contextMenuEmailExclusion = this.Menu(this.listView2,
+            this.contextMenuEmailExclusion = this.ShortcutMenu(this.listView2,
                 this.contextMenuEmailExclusionInclude = this.Item("On", exclusionsOn),
                 this.contextMenuEmailExclusionNotInclude = this.Item("Off", exclusionsOff));
-            this.contextMenuSignatures = this.Menu(this.listViewDownloadSignatures,
+            this.contextMenuSignatures = this.ShortcutMenu(this.listViewDownloadSignatures,
                 this.contextMenuSignaturesActive = this.Item("Active", this.SetActive(this.listViewDownloadSignatures, "Signatures", 1)),
                 this.contextMenuSignaturesNoActive = this.Item("Not active", this.SetActive(this.listViewDownloadSignatures, "Signatures", 0)),
                 this.contextMenuSignaturesAllNoActive = this.Item("All not active", (sender, e) => this.Execute("UPDATE Signatures SET Active = 0")),
                 this.contextMenuSignaturesImportSignatures = this.Item("Import signatures...", (sender, e) => this.ImportFiles(this.ImportSignatures)));
-            this.contextMenuStrip1 = this.Menu(this.listViewDrafts2,
+            this.contextMenuStrip1 = this.ShortcutMenu(this.listViewDrafts2,
                 this.moveToSentMessageToolStripMenuItem = this.Item("Move to messages", this.ForSelected(this.listViewDrafts2, "UPDATE Messages SET Draft = 0 WHERE Id = @0")));
             this.tabControlGroupMail = new TabControl();
-            this.contextMenuFolder = this.Menu(this.tabControlGroupMail,
+            this.contextMenuFolder = this.ShortcutMenu(this.tabControlGroupMail,
                 this.contextMenuFolderActive = this.Item("Mark to send", this.MarkGroups("1", true)),
                 this.contextMenuFolderNoActive = this.Item("Do not send", this.MarkGroups("0", true)));
-            this.tabControl1 = new TabControl();
-            this.tabControl1.TabPages.Add(this.tabPage1 = new TabPage("Messages to send"));
-            this.tabControl1.TabPages.Add(this.tabPageDrafts = new TabPage("Drafts"));
-            this.tabPage1.Controls.Add(this.listViewMessages);
-            this.tabPageDrafts.Controls.Add(this.listViewDrafts2);
-            this.panel6 = new Panel();
-            this.panel6.Controls.Add(this.listViewSendingNow);
-            this.panel6.Controls.Add(this.label1 = new Label { Dock = DockStyle.Top, Text = "Not sending." });
+            this.tabControl1 = new TabControl { Controls = { (this.tabPage1 = new TabPage("Messages to send") { Controls = { this.listViewMessages } }), (this.tabPageDrafts = new TabPage("Drafts") { Controls = { this.listViewDrafts2 } }) } };
+            this.panel6 = new Panel { Controls = { this.listViewSendingNow, (this.label1 = new Label { Dock = DockStyle.Top }) } };
 
             this.splitContainer1 = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             this.splitContainer1.Panel1.Controls.Add(this.groupBar1 = new GroupBar { Dock = DockStyle.Fill });
-            this.groupBar1.GroupBarItemSelected += (sender, e) =>
-            {
-                foreach (Control section in this.splitContainer1.Panel2.Controls)
-                {
-                    section.Visible = section == this.groupBar1.GroupBarItems[this.groupBar1.SelectedItem].Client.Tag;
-                }
-            };
             this.AddSection(out this.groupBarItem1, out this.groupView1, "E-mail accounts", this.listView1,
                 this.linkLabelAddAccount = this.Link("Add account", (sender, e) => this.Open(new AddEditAccount(this, null))),
-                this.linkLabelDeleteAccounts = this.Link("Delete selected accounts", this.ForSelected(this.listView1, "DELETE FROM Accounts WHERE Id = @0")));
+                this.linkLabelDeleteAccounts = this.Link("Delete selected accounts", deleteAccounts));
             this.AddSection(out this.groupBarItem2, out this.groupView2, "Groups", this.tabControlGroupMail,
                 this.linkLabelGroupMail = this.Link("New group", (sender, e) => this.Open(new AddEditrGroup(this, null))),
                 this.linkLabelCreateEmail = this.Link("New address", this.ForGroup(groupId => new AddEditEmail(this, null, groupId))),
@@ -535,7 +515,7 @@ namespace TabbedMailer
                 this.linkLabelUnmarkAllExclusion = this.Link("Unmark all", (sender, e) => this.Execute("UPDATE Exclusions SET Active = 0")));
             this.AddSection(out this.groupBarItem4, out this.groupView4, "Messages", this.tabControl1,
                 this.linkLabelCreateTextMessage = this.Link("New message", (sender, e) => this.Open(new AddEditMessage(this, null))),
-                this.linkLabelAttachements = this.Link("Attachments of the message", this.Edit(this.listViewMessages, id => new Attachements(this, id))));
+                this.linkLabelAttachements = this.Link("Attachments of the message", attachments));
             this.AddSection(out this.groupBarItem5, out this.groupView5, "Signatures", this.listViewDownloadSignatures,
                 this.linkLabelCreateSignatureMessage = this.Link("New signature", (sender, e) => this.Open(new AddEditSign(this, null))),
                 this.linkLabelChangeSignatureMessage = this.Link("Edit signature", this.Edit(this.listViewDownloadSignatures, id => new AddEditSign(this, id))));
@@ -548,41 +528,34 @@ namespace TabbedMailer
             this.menuStrip1 = new MenuStrip();
             this.menuStrip1.Items.AddRange(new ToolStripItem[]
             {
-                this.toolStripMenuItem1 = this.Item("View", null),
                 this.emailAccountsToolStripMenuItem = this.Item("Accounts", (sender, e) => this.groupBar1.SelectedItem = 0),
-                this.contextMenuMessages = this.Item("Message", null),
+                this.contextMenuMessages = new ToolStripMenuItem("Message", null,
+                    this.contextMenuMessagesActive = this.Item("Active", this.SetActive(this.listViewMessages, "Messages", 1)),
+                    this.contextMenuMessagesNoActive = this.Item("Not active", this.SetActive(this.listViewMessages, "Messages", 0)),
+                    this.contextMenuMessagesEdit = this.Item("Edit", this.Edit(this.listViewMessages, id => new AddEditMessage(this, id))),
+                    this.contextMenuMessagesDelete = this.Item("Delete", this.ForSelected(this.listViewMessages, "DELETE FROM Attachments WHERE MessageId = @0; DELETE FROM Messages WHERE Id = @0")),
+                    this.attachmentsToolStripMenuItem = this.Item("Attachments", attachments)),
                 this.draftsToolStripMenuItem = this.Item("Drafts", (sender, e) => this.tabControl1.SelectedTab = this.tabPageDrafts),
-                this.sentModeToolStripMenuItem = this.Item("Send", this.StartSending),
                 this.consoleToolStripMenuItem = this.Item("Console", (sender, e) => this.groupBar1.SelectedItem = 5),
                 this.aboutToolStripMenuItem = this.Item("Register", (sender, e) => new RegisterProduct(this).ShowDialog(this)),
             });
             this.draftsToolStripMenuItem.Click += (sender, e) => this.groupBar1.SelectedItem = 3;
-            for (int i = 0; i < this.groupBar1.GroupBarItems.Count; i++)
-            {
-                int section = i;
-                this.toolStripMenuItem1.DropDownItems.Add(this.groupBar1.GroupBarItems[i].Text, null, (sender, e) => this.groupBar1.SelectedItem = section);
-            }
-            this.contextMenuMessages.DropDownItems.AddRange(new ToolStripItem[]
-            {
-                this.contextMenuMessagesActive = this.Item("Active", this.SetActive(this.listViewMessages, "Messages", 1)),
-                this.contextMenuMessagesNoActive = this.Item("Not active", this.SetActive(this.listViewMessages, "Messages", 0)),
-                this.contextMenuMessagesEdit = this.Item("Edit", this.Edit(this.listViewMessages, id => new AddEditMessage(this, id))),
-                this.contextMenuMessagesDelete = this.Item("Delete", this.ForSelected(this.listViewMessages, "DELETE FROM Attachments WHERE MessageId = @0; DELETE FROM Messages WHERE Id = @0")),
-                this.attachmentsToolStripMenuItem = this.Item("Attachments", this.Edit(this.listViewMessages, id => new Attachements(this, id))),
-            });
 
             this.Controls.Add(this.splitContainer1);
             this.Controls.Add(this.menuStrip1);
-            this.MainMenuStrip = this.menuStrip1;
             this.ClientSize = new System.Drawing.Size(900, 560);
             this.splitContainer1.SplitterDistance = 220;
             this.Text = "TabbedMailer";
             this.groupBar1.SelectedItem = 0;
         }
 
-        private ListView List(ListViewColumnSorter sorter, params string[] columns)
+        /// <summary>
+        /// A list; with a table its check boxes show the rows' Active flag and store it when ticked.
+        /// </summary>
+        private ListView List(ListViewColumnSorter sorter, string table, params string[] columns)
         {
-            ListView list = new ListView { View = View.Details, FullRowSelect = true, Dock = DockStyle.Fill };
+            ListView list = new ListView { View = View.Details, FullRowSelect = true, Dock = DockStyle.Fill, CheckBoxes = table != null };
+            list.ItemChecked += (sender, e) => Sql.Execute(this.DbConnection, "UPDATE " + table + " SET Active = @1 WHERE Id = @0", e.Item.Tag, e.Item.Checked ? 1 : 0);
             foreach (string column in columns)
             {
                 list.Columns.Add(column, 140);
@@ -594,18 +567,12 @@ namespace TabbedMailer
             return list;
         }
 
-        private void Checks(ListView list, string table)
-        {
-            list.CheckBoxes = true;
-            list.ItemChecked += (sender, e) => Sql.Execute(this.DbConnection, "UPDATE " + table + " SET Active = @1 WHERE Id = @0", e.Item.Tag, e.Item.Checked ? 1 : 0);
-        }
-
         private ToolStripMenuItem Item(string text, EventHandler click)
         {
             return new ToolStripMenuItem(text, null, click);
         }
 
-        private ContextMenuStrip Menu(Control owner, params ToolStripItem[] items)
+        private ContextMenuStrip ShortcutMenu(Control owner, params ToolStripItem[] items)
         {
             ContextMenuStrip menu = new ContextMenuStrip();
             menu.Items.AddRange(items);
@@ -625,35 +592,34 @@ namespace TabbedMailer
 
         private void AddSection(out GroupBarItem item, out GroupView view, string text, Control content, params LinkLabel[] links)
         {
-            item = new GroupBarItem { Text = text, Client = view = new GroupView() };
-            view.Tag = content;
+            GroupBarItem section = item = new GroupBarItem { Text = text, Client = view = new GroupView() };
             view.Controls.AddRange(links);
             content.Dock = DockStyle.Fill;
             this.splitContainer1.Panel2.Controls.Add(content);
             this.groupBar1.GroupBarItems.Add(item);
+            this.groupBar1.GroupBarItemSelected += (sender, e) => content.Visible = this.groupBar1.GroupBarItems[this.groupBar1.SelectedItem] == section;
         }
 
         internal void LoadLists()
         {
-            this.Fill(this.listView1, "SELECT Id, Active, Name, Email, Server, CASE Active WHEN 1 THEN 'Yes' ELSE 'No' END FROM Accounts");
-            this.Fill(this.listView2, "SELECT x.Id, x.Active, Email, IFNULL(Name, '(all groups)') FROM Exclusions x LEFT JOIN Groups g ON g.Id = GroupId");
-            this.Fill(this.listViewMessages, MessagesQuery + "m.Id", 0);
-            this.Fill(this.listViewDrafts2, MessagesQuery + this.DraftSortField + " " + this.DraftSortOrder, 1);
-            this.Fill(this.listViewDownloadSignatures, "SELECT Id, Active, Name, Body, Html FROM Signatures");
-            this.Fill(this.listViewSendingHistory, "SELECT Id, Sent, Email, Subject, Status FROM History ORDER BY Id DESC");
+            Sql.Fill(this.listView1, this.Query("SELECT Id, Active, Name, Email, Server, Port FROM Accounts"));
+            Sql.Fill(this.listView2, this.Query("SELECT x.Id, x.Active, Email, IFNULL(Name, '(all groups)') FROM Exclusions x LEFT JOIN Groups g ON g.Id = GroupId"));
+            Sql.Fill(this.listViewMessages, this.Query(MessagesQuery + "m.Id", 0));
+            Sql.Fill(this.listViewDrafts2, this.Query(MessagesQuery + this.DraftSortField + " " + this.DraftSortOrder, 1));
+            Sql.Fill(this.listViewDownloadSignatures, this.Query("SELECT Id, Active, Name, Body, Html FROM Signatures"));
+            Sql.Fill(this.listViewSendingHistory, this.Query("SELECT Id, Sent, Email, Subject, Status FROM History ORDER BY Id DESC"));
             int selected = this.tabControlGroupMail.SelectedIndex;
             this.tabControlGroupMail.TabPages.Clear();
             foreach (DataRow group in this.Query("SELECT Id, Name, Active FROM Groups").Rows)
             {
-                ListView list = this.List(new ListViewColumnSorter(), "E-mail", "Name", "City", "Country", "Phone");
+                ListView list = this.List(new ListViewColumnSorter(), null, "E-mail", "Name", "City", "Country", "Phone");
                 list.ContextMenuStrip = this.contextMenuGroup;
-                this.Fill(list, "SELECT Id, Email, Name, City, Country, Phone FROM Emails WHERE GroupId = @0", group["Id"]);
-                TabPage page = new TabPage(group["Name"] + (group["Active"].Equals("1") ? " [send]" : string.Empty)) { Tag = group["Id"].ToString() };
+                Sql.Fill(list, this.Query("SELECT Id, Email, Name, City, Country, Phone FROM Emails WHERE GroupId = @0", group["Id"]));
+                TabPage page = new TabPage(group["Name"] + (group["Active"].Equals("1") ? " [send]" : string.Empty)) { Tag = group["Id"].ToString(), Controls = { list } };
                 list.DoubleClick += this.Edit(list, id => new AddEditEmail(this, id, (string)page.Tag));
-                page.Controls.Add(list);
                 this.tabControlGroupMail.TabPages.Add(page);
             }
-            this.tabControlGroupMail.SelectedIndex = Math.Min(selected, this.tabControlGroupMail.TabCount - 1);
+            this.tabControlGroupMail.SelectedIndex = Math.Max(0, Math.Min(selected, this.tabControlGroupMail.TabCount - 1));
         }
 
         private DataTable Query(string sql, params object[] values)
@@ -665,11 +631,6 @@ namespace TabbedMailer
             return this.DataTable = this.DataSet.Tables[0];
         }
 
-        private void Fill(ListView list, string sql, params object[] values)
-        {
-            Sql.Fill(list, this.Query(sql, values));
-        }
-
         private void Execute(string sql, params object[] values)
         {
             Sql.Execute(this.DbConnection, sql, values);
@@ -677,8 +638,7 @@ namespace TabbedMailer
         }
 
         /// <summary>
-        /// A handler that runs the SQL once for each selected item of the list, with the item's id as @0
-        /// and the values after it.
+        /// Runs the SQL for each selected item, with the item's id as @0 and the values after it.
         /// </summary>
         private EventHandler ForSelected(ListView list, string sql, params object[] values)
         {
@@ -738,7 +698,6 @@ namespace TabbedMailer
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
                     import(dialog.FileNames);
-                    this.LoadLists();
                 }
             }
         }
@@ -749,6 +708,7 @@ namespace TabbedMailer
             {
                 Sql.Execute(this.DbConnection, "INSERT INTO Exclusions (Email, GroupId) VALUES (@0, 0)", line);
             }
+            this.LoadLists();
         }
 
         private void ImportSignatures(string[] fileNames)
@@ -759,6 +719,7 @@ namespace TabbedMailer
                 bool html = Regex.IsMatch(fileName, @"\.html?$", RegexOptions.IgnoreCase);
                 Sql.Save(this.DbConnection, "Signatures", null, "Name, Body, Html", Path.GetFileNameWithoutExtension(fileName), html ? string.Empty : text, html ? text : string.Empty);
             }
+            this.LoadLists();
         }
 
         private void SortDrafts(object sender, ColumnClickEventArgs e)
@@ -771,28 +732,32 @@ namespace TabbedMailer
 
         private void StartSending(object sender, EventArgs e)
         {
+            if (this.isSending)
+            {
+                return;
+            }
             DataTable accounts = this.Query("SELECT * FROM Accounts WHERE Active = 1");
-            DataTable messages = this.Query("SELECT m.*, IFNULL(s.Body, '') SignText, IFNULL(s.Html, '') SignHtml FROM Messages m LEFT JOIN Signatures s ON s.Id = SignatureId AND s.Active = 1 WHERE m.Active = 1 AND Draft = 0");
+            DataTable messages = this.Query("SELECT m.*, IFNULL(s.Body, '') SignText, IFNULL(s.Html, '') SignHtml, (SELECT GROUP_CONCAT(Path, '|') FROM Attachments WHERE MessageId = m.Id) Files " +
+                "FROM Messages m LEFT JOIN Signatures s ON s.Id = SignatureId AND s.Active = 1 WHERE m.Active = 1 AND Draft = 0");
             DataTable emails = this.Query(
-                "SELECT e.Email, e.Name, g.Name GroupName FROM Emails e JOIN Groups g ON g.Id = GroupId WHERE g.Active = '1' AND NOT EXISTS " +
+                "SELECT e.Email, IFNULL(e.Name, '') Name, g.Name GroupName FROM Emails e JOIN Groups g ON g.Id = GroupId WHERE g.Active = '1' AND NOT EXISTS " +
                 "(SELECT 1 FROM Exclusions x WHERE x.Active = 1 AND x.Email = e.Email COLLATE NOCASE AND x.GroupId IN (0, e.GroupId))");
-            DataTable attachments = this.Query("SELECT MessageId, Path FROM Attachments");
             string missing = accounts.Rows.Count == 0 ? "no account is active" : messages.Rows.Count == 0 ? "no message is active"
                 : this.Query("SELECT 1 FROM Groups WHERE Active = '1'").Rows.Count == 0 ? "no group is marked to send" : null;
-            if (this.isSending || missing != null)
+            if (missing != null)
             {
-                MessageBox.Show(this, this.isSending ? "Sending is running." : "Sending does not start: " + missing + ".", this.Text);
+                MessageBox.Show(this, "Sending does not start: " + missing + ".", this.Text);
                 return;
             }
             this.isSending = true;
             this.sentCount = 0;
             this.listViewSendingNow.Items.Clear();
             this.groupBar1.SelectedItem = 5;
-            this.sendThread = new Thread(() => this.Send(accounts, messages, emails, attachments)) { IsBackground = true };
+            this.sendThread = new Thread(() => this.Send(accounts, messages, emails)) { IsBackground = true };
             this.sendThread.Start();
         }
 
-        private void Send(DataTable accounts, DataTable messages, DataTable emails, DataTable attachments)
+        private void Send(DataTable accounts, DataTable messages, DataTable emails)
         {
             int turn = 0;
             foreach (DataRow message in messages.Rows)
@@ -801,29 +766,22 @@ namespace TabbedMailer
                 {
                     DataRow account = accounts.Select("Id = " + message["AccountId"]).FirstOrDefault() ?? accounts.Rows[turn++ % accounts.Rows.Count];
                     this.Invoke(new InsertToSendListCallback(this.InsertToSendList), account["Name"], email["Email"], email["Name"], email["GroupName"]);
-                    string status = "Sent";
-                    try
+                    string html = (string)message["Html"];
+                    string status = SendMail((string)account["Server"], Convert.ToInt32(account["Port"]), account["Ssl"].Equals(1L), (string)account["UserName"], new Crypto().Decrypt((string)account["Password"]), () =>
                     {
-                        string html = (string)message["Html"];
                         string body = html != string.Empty ? html + "<br>" + message["SignHtml"] : message["Body"] + "\r\n" + message["SignText"];
-                        using (MailMessage mail = new MailMessage((string)account["Email"], (string)email["Email"], (string)message["Subject"], body) { IsBodyHtml = html != string.Empty })
+                        MailMessage mail = new MailMessage((string)account["Email"], (string)email["Email"], (string)message["Subject"], body) { IsBodyHtml = html != string.Empty };
+                        foreach (string path in message["Files"].ToString().Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
                         {
-                            foreach (DataRow attachment in attachments.Select("MessageId = " + message["Id"]))
-                            {
-                                mail.Attachments.Add(new Attachment((string)attachment["Path"]));
-                            }
-                            SendMail((string)account["Server"], Convert.ToInt32(account["Port"]), account["Ssl"].Equals(1L), (string)account["UserName"], new Crypto().Decrypt((string)account["Password"]), mail);
+                            mail.Attachments.Add(new Attachment(path));
                         }
-                    }
-                    catch (Exception exception)
-                    {
-                        status = "Failed: " + exception.Message;
-                    }
+                        return mail;
+                    });
                     this.Invoke(new InsertTextMailCallback(this.InsertTextMail), email["Email"], message["Subject"], status, message["Id"].ToString());
                     this.Invoke(new MakeCountCallback(this.MakeCount));
                 }
             }
-            this.Invoke(new SetVariableCallback(this.SetVariable), this.isSending ? "Sending finished." : "Sending stopped.");
+            this.Invoke(new SetVariableCallback(this.SetVariable), "Sending ended.");
         }
 
         private void InsertToSendList(string Account, string EmailAddres, string Name, string Group)
@@ -833,7 +791,7 @@ namespace TabbedMailer
 
         private void InsertTextMail(string AddressEmail, string TextMail, string EmailStatus, string MessageUID)
         {
-            this.Execute("INSERT INTO History (Sent, Email, Subject, Status, MessageId) VALUES (datetime('now', 'localtime'), @0, @1, @2, @3)", AddressEmail, TextMail, EmailStatus, MessageUID);
+            this.Execute("INSERT INTO History VALUES (NULL, datetime('now', 'localtime'), @0, @1, @2, @3)", AddressEmail, TextMail, EmailStatus, MessageUID);
         }
 
         private void MakeCount()

@@ -98,44 +98,25 @@ namespace TabbedMailer
             this.comboBox1.SelectedValue = long.Parse(groupId);
         }
 
-        private ComboBox[] Columns()
-        {
-            return new[] { this.minEmailTextBox, this.minCityComboBox, this.minCityCodeComboBox, this.minCountryComboBox, this.minStreetComboBox, this.minPhoneComboBox, this.minRelationComboBox, this.minZodiaComboBox, this.minBirthComboBox, this.minEntryComboBox };
-        }
-
         private void InitializeComponent()
         {
             this.openFileDialog1 = new OpenFileDialog();
             this.SourceComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { "Comma (,)", "Semicolon (;)", "Tab" }, SelectedIndex = 0 };
-            this.minEmailTextBox = new ComboBox();
-            this.minCityComboBox = new ComboBox();
-            this.minCityCodeComboBox = new ComboBox();
-            this.minCountryComboBox = new ComboBox();
-            this.minStreetComboBox = new ComboBox();
-            this.minPhoneComboBox = new ComboBox();
-            this.minRelationComboBox = new ComboBox();
-            this.minZodiaComboBox = new ComboBox();
-            this.minBirthComboBox = new ComboBox();
-            this.minEntryComboBox = new ComboBox();
-            foreach (ComboBox combo in this.Columns())
+            ComboBox[] columns = { this.minEmailTextBox = new ComboBox(), this.minCityComboBox = new ComboBox(), this.minCityCodeComboBox = new ComboBox(), this.minCountryComboBox = new ComboBox(), this.minStreetComboBox = new ComboBox(),
+                this.minPhoneComboBox = new ComboBox(), this.minRelationComboBox = new ComboBox(), this.minZodiaComboBox = new ComboBox(), this.minBirthComboBox = new ComboBox(), this.minEntryComboBox = new ComboBox() };
+            foreach (ComboBox combo in columns)
             {
                 combo.DropDownStyle = ComboBoxStyle.DropDownList;
                 combo.Items.AddRange(new object[] { "(none)", 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 });
                 combo.SelectedIndex = combo == this.minEmailTextBox ? 1 : 0;
             }
-            object[] rows = { "Into group", this.comboBox1 = new ComboBox(), "Separator", this.SourceComboBox, "File", this.label13 = new Label() };
-            rows = rows.Concat(Form1.EmailFields.Split(',').Zip(this.Columns(), (field, combo) => new object[] { field.Trim() + " column", combo }).SelectMany(row => row))
+            object[] rows = { "Into group", this.comboBox1 = new ComboBox(), "Separator", this.SourceComboBox };
+            rows = rows.Concat(Form1.EmailFields.Split(',').Zip(columns, (field, combo) => new object[] { field.Trim() + " column", combo }).SelectMany(row => row))
                 .Concat(new object[] { "Imported", this.label16 = new Label(), "Faulty", this.label17 = new Label(), "Line", this.label18 = new Label() }).ToArray();
-            DialogLayout.Dialog(this, "Import addresses", new[] { this.button2 = DialogLayout.Button("Import", this.Import), this.button3 = DialogLayout.Button("Close", null), this.button1 = DialogLayout.Button("Choose file...", this.ChooseFile) }, rows);
+            DialogLayout.Dialog(this, "Import addresses", new[] { this.button2 = DialogLayout.Button("Import", (sender, e) => this.Import(columns.Select(combo => combo.SelectedIndex).ToArray())), this.button3 = DialogLayout.Button("Close", null), this.button1 = DialogLayout.Button("Choose file...", (sender, e) => this.openFileDialog1.ShowDialog(this)) }, rows);
         }
 
-        private void ChooseFile(object sender, EventArgs e)
-        {
-            this.openFileDialog1.ShowDialog(this);
-            this.label13.Text = this.openFileDialog1.FileName;
-        }
-
-        private void Import(object sender, EventArgs e)
+        private void Import(int[] columns)
         {
             if (this.openFileDialog1.FileName == string.Empty)
             {
@@ -144,7 +125,6 @@ namespace TabbedMailer
             }
             string[] lines = File.ReadAllLines(this.openFileDialog1.FileName);
             char separator = ",;\t"[this.SourceComboBox.SelectedIndex];
-            int[] columns = this.Columns().Select(combo => combo.SelectedIndex).ToArray();
             object group = this.comboBox1.SelectedValue;
             this.button2.Enabled = false;
             new Thread(() => this.Import(lines, separator, columns, group)).Start();

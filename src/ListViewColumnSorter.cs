@@ -3,12 +3,8 @@ using System.Windows.Forms;
 
 namespace TabbedMailer
 {
-    /// <summary>
-    /// Sorts a list by the column clicked last; a second click on the same column reverses the order.
-    /// </summary>
     public class ListViewColumnSorter : IComparer
     {
-        private readonly NumberCaseInsensitiveComparer comparer = new NumberCaseInsensitiveComparer();
         private int sortColumn;
         private SortOrder order;
 
@@ -25,7 +21,7 @@ namespace TabbedMailer
             ListViewItem a = (ListViewItem)x;
             ListViewItem b = (ListViewItem)y;
             IComparer first = a.ListView.CheckBoxes ? (IComparer)new CheckboxTextComparer() : a.ListView.SmallImageList != null ? new ImageTextComparer() : null;
-            int result = this.sortColumn == 0 && first != null ? first.Compare(a, b) : this.comparer.Compare(a.SubItems[this.sortColumn].Text, b.SubItems[this.sortColumn].Text);
+            int result = this.sortColumn == 0 && first != null ? first.Compare(a, b) : new NumberCaseInsensitiveComparer().Compare(a.SubItems[this.sortColumn].Text, b.SubItems[this.sortColumn].Text);
             return this.order == SortOrder.Descending ? -result : result;
         }
     }

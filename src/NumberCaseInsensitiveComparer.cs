@@ -3,9 +3,6 @@ using System.Collections;
 
 namespace TabbedMailer
 {
-    /// <summary>
-    /// Compares two texts as numbers when both are numbers, else as text without regard to case.
-    /// </summary>
     public class NumberCaseInsensitiveComparer : IComparer
     {
         public int Compare(object x, object y)

@@ -33,19 +33,17 @@ namespace TabbedMailer
         {
             this.mainForm = mainForm;
             DialogLayout.Dialog(this, "Register TabbedMailer", new[] { this.button1 = DialogLayout.Button("Register", this.Register), this.button2 = DialogLayout.Button("Close", null) },
-                "Name", this.textBox1 = new TextBox(),
-                "E-mail", this.textBox2 = new TextBox(),
-                "Product key", this.textBox3 = new TextBox());
+                "Product key", this.textBox1 = new TextBox());
         }
 
         private void Register(object sender, EventArgs e)
         {
-            string key = this.textBox3.Text.Trim();
+            string key = this.textBox1.Text.Trim();
             if (key == string.Empty)
             {
                 MessageBox.Show(this, "Enter the product key.", this.Text);
             }
-            else if (ProductKeyCheck.IsValid(this.textBox1.Text, this.textBox2.Text, key))
+            else if (ProductKeyCheck.IsValid(key))
             {
                 this.productKey = key;
                 this.DialogResult = DialogResult.OK;

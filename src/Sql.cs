@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace TabbedMailer
 {
     /// <summary>
-    /// The SQL that every form shares. Values always go in as the parameters @0, @1, ...
+    /// The SQL every form shares; values go in as parameters @0, @1, ...
     /// </summary>
     internal static class Sql
     {
@@ -15,7 +15,7 @@ namespace TabbedMailer
         {
             SQLiteConnection connection = new SQLiteConnection(connectionString);
             connection.Open();
-            owner.FormClosed += (sender, e) => connection.Dispose();
+            owner.Disposed += (sender, e) => connection.Dispose();
             return connection;
         }
 
@@ -56,9 +56,6 @@ namespace TabbedMailer
             return id;
         }
 
-        /// <summary>
-        /// Shows the values of the row with that id in the controls.
-        /// </summary>
         internal static void Load(SQLiteConnection connection, string sql, string id, params Control[] controls)
         {
             if (id == null)

@@ -10,7 +10,6 @@ namespace C1.Win.C1Editor
         {
             this.Multiline = true;
             this.AcceptsReturn = true;
-            this.ScrollBars = ScrollBars.Both;
         }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for Syncfusion's GroupBar, GroupBarItem and GroupView, a paid library that no registry here
-// serves. Only the members TabbedMailer calls: the bar stacks its items' headers as a navigation bar, shows
-// the selected item's client below its header and raises GroupBarItemSelected.
+// Stand-in for Syncfusion's GroupBar, GroupBarItem and GroupView (paid, served by no registry): the bar
+// stacks its items' headers, shows the selected item's client under its header and tells the selection.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,7 +14,7 @@ namespace Syncfusion.Windows.Forms
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-    public class GroupBar : Panel
+    public class GroupBar : FlowLayoutPanel
     {
         private int selectedItem;
 
@@ -32,45 +31,28 @@ namespace Syncfusion.Windows.Forms.Tools
             set
             {
                 this.selectedItem = value;
-                this.PerformLayout();
-                this.GroupBarItemSelected?.Invoke(this, EventArgs.Empty);
-            }
-        }
-
-        protected override void OnLayout(LayoutEventArgs e)
-        {
-            int top = 0;
-            foreach (GroupBarItem item in this.GroupBarItems)
-            {
-                if (item.Header.Parent == null)
+                this.Controls.Clear();
+                foreach (GroupBarItem item in this.GroupBarItems)
                 {
-                    item.Header.Click += (sender, args) => this.SelectedItem = this.GroupBarItems.IndexOf(item);
-                    this.Controls.AddRange(new[] { item.Header, item.Client });
+                    GroupBarHeader header = new GroupBarHeader { Text = item.Text, Width = this.Width - 6 };
+                    header.Click += (sender, e) => this.SelectedItem = this.GroupBarItems.IndexOf(item);
+                    item.Client.Visible = this.GroupBarItems.IndexOf(item) == value;
+                    item.Client.Size = new System.Drawing.Size(header.Width, this.Height - (30 * this.GroupBarItems.Count));
+                    this.Controls.AddRange(new Control[] { header, item.Client });
                 }
-                item.Header.Text = item.Text;
-                item.Header.SetBounds(0, top, this.Width, 26);
-                item.Client.Visible = this.GroupBarItems.IndexOf(item) == this.selectedItem;
-                item.Client.SetBounds(0, top + 26, this.Width, this.Height - (26 * this.GroupBarItems.Count));
-                top += item.Client.Visible ? item.Client.Height + 26 : 26;
+                this.GroupBarItemSelected?.Invoke(this, EventArgs.Empty);
             }
         }
     }
 
     public class GroupBarItem : Component
     {
-        internal readonly GroupBarHeader Header = new GroupBarHeader();
-
         public string Text { get; set; }
 
         public Control Client { get; set; }
     }
 
-    /// <summary>The client area an item shows; here it stacks the controls put on it.</summary>
     public class GroupView : FlowLayoutPanel
     {
-        public GroupView()
-        {
-            this.FlowDirection = FlowDirection.TopDown;
-        }
     }
 }

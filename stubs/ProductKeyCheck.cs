@@ -4,7 +4,7 @@ namespace TabbedMailer
 {
     internal static class ProductKeyCheck
     {
-        internal static bool IsValid(string name, string email, string key)
+        internal static bool IsValid(string key)
         {
             return false;
         }
