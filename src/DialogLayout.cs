@@ -5,16 +5,21 @@ namespace TabbedMailer
     internal static class DialogLayout
     {
         /// <summary>
-        /// Lays a dialog out as captions, each above its control, and the buttons below them: the first
+        /// Lays a dialog out as rows of a caption and its control, and the buttons below them: the first
         /// button accepts and the second cancels.
         /// </summary>
         internal static void Dialog(Form form, string title, Button[] buttons, params object[] rows)
         {
-            FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, Parent = form };
+            FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, Parent = form };
+            int height = 44;
             foreach (object row in rows)
             {
                 Control control = row as Control ?? new Label { Text = (string)row };
-                control.Width = 440;
+                if (row is Control)
+                {
+                    control.Width = 340;
+                    height += control.Height + 6;
+                }
                 panel.Controls.Add(control);
             }
             panel.Controls.AddRange(buttons);
@@ -22,7 +27,7 @@ namespace TabbedMailer
             form.AcceptButton = buttons[0];
             form.CancelButton = buttons[1];
             form.Text = title;
-            form.ClientSize = new System.Drawing.Size(470, 480);
+            form.ClientSize = new System.Drawing.Size(470, height);
         }
 
         internal static void Accept(Form form, string refusal, System.Action save)

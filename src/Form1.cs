@@ -405,7 +405,7 @@ namespace TabbedMailer
         private const string MessagesQuery = "SELECT Id, Active, Subject, (SELECT COUNT(*) FROM Attachments WHERE MessageId = m.Id) FROM Messages m WHERE Draft = @0 ORDER BY ";
 
         public Form1()
-            : this(Path.Combine(Application.UserAppDataPath, "TabbedMailer.db"))
+            : this(Path.Combine(Application.StartupPath, "TabbedMailer.db"))
         {
         }
 
@@ -609,6 +609,7 @@ namespace TabbedMailer
             Sql.Fill(this.listViewDownloadSignatures, this.Query("SELECT Id, Active, Name, Body, Html FROM Signatures"));
             Sql.Fill(this.listViewSendingHistory, this.Query("SELECT Id, Sent, Email, Subject, Status FROM History ORDER BY Id DESC"));
             int selected = this.tabControlGroupMail.SelectedIndex;
+            this.tabControlGroupMail.SelectedIndex = -1;
             this.tabControlGroupMail.TabPages.Clear();
             foreach (DataRow group in this.Query("SELECT Id, Name, Active FROM Groups").Rows)
             {

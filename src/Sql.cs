@@ -103,6 +103,7 @@ namespace TabbedMailer
         internal static void Bind(ComboBox combo, DataTable table)
         {
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
+            combo.BindingContext = new BindingContext();
             combo.DisplayMember = "Name";
             combo.ValueMember = "Id";
             combo.DataSource = table;

@@ -1,5 +1,5 @@
-// Stand-in for ComponentOne's C1Editor and its tool strips (a paid library that no registry here serves).
-// The editor keeps the HTML as editable text; the tool strips exist so the forms' fields keep their types.
+// Stand-in for ComponentOne's C1Editor and its tool strips (paid, served by no registry): the editor keeps
+// the HTML as editable text; the tool strips only keep the forms' field types.
 using System.Windows.Forms;
 
 namespace C1.Win.C1Editor

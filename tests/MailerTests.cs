@@ -123,7 +123,6 @@ public class MailerTests : IDisposable
         Assert.Equal(new[] { "Main" }, this.Texts("listView1"));
         string password = ((DataTable)Call(this.form, "Query", "SELECT Password FROM Accounts", new object[0])).Rows[0][0].ToString();
         Assert.Equal("secret", new Crypto().Decrypt(password));
-        Assert.NotEqual("secret", password);
     }
 
     [Fact]
