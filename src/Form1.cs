@@ -391,14 +391,14 @@ namespace TabbedMailer
         public delegate void SetVariableCallback(string Why);
 
         private const string Schema =
-            "CREATE TABLE IF NOT EXISTS Accounts (Id INTEGER PRIMARY KEY, Name, Email, Server, Port, UserName, Password, Ssl, Active DEFAULT 1);" +
-            "CREATE TABLE IF NOT EXISTS Groups (Id INTEGER PRIMARY KEY, Name, Active DEFAULT '0');" +
-            "CREATE TABLE IF NOT EXISTS Emails (Id INTEGER PRIMARY KEY, GroupId INTEGER, Name, " + EmailFields + ");" +
-            "CREATE TABLE IF NOT EXISTS Exclusions (Id INTEGER PRIMARY KEY, Email, GroupId INTEGER, Active DEFAULT 1);" +
-            "CREATE TABLE IF NOT EXISTS Messages (Id INTEGER PRIMARY KEY, Subject, AccountId INTEGER, SignatureId INTEGER, Html, Body, Draft, Active DEFAULT 1);" +
-            "CREATE TABLE IF NOT EXISTS Attachments (Id INTEGER PRIMARY KEY, MessageId INTEGER, Path);" +
-            "CREATE TABLE IF NOT EXISTS Signatures (Id INTEGER PRIMARY KEY, Name, Body, Html, Active DEFAULT 1);" +
-            "CREATE TABLE IF NOT EXISTS History (Id INTEGER PRIMARY KEY, Sent, Email, Subject, Status, MessageId);";
+            "Accounts (Id INTEGER PRIMARY KEY, Name, Email, Server, Port, UserName, Password, Ssl, Active DEFAULT 1);" +
+            "Groups (Id INTEGER PRIMARY KEY, Name, Active DEFAULT '0');" +
+            "Emails (Id INTEGER PRIMARY KEY, GroupId INTEGER, Name, " + EmailFields + ");" +
+            "Exclusions (Id INTEGER PRIMARY KEY, Email, GroupId INTEGER, Active DEFAULT 1);" +
+            "Messages (Id INTEGER PRIMARY KEY, Subject, AccountId INTEGER, SignatureId INTEGER, Html, Body, Draft, Active DEFAULT 1);" +
+            "Attachments (Id INTEGER PRIMARY KEY, MessageId INTEGER, Path);" +
+            "Signatures (Id INTEGER PRIMARY KEY, Name, Body, Html, Active DEFAULT 1);" +
+            "History (Id INTEGER PRIMARY KEY, Sent, Email, Subject, Status, MessageId)";
 
         internal const string EmailFields = "Email, City, CityCode, Country, Street, Phone, Relation, Zodiac, Birth, Entry";
 
@@ -414,7 +414,10 @@ namespace TabbedMailer
             this.databasePath = databasePath;
             this.DbConnection = new SQLiteConnection("Data Source=" + databasePath);
             this.DbConnection.Open();
-            Sql.Execute(this.DbConnection, Schema);
+            foreach (string table in Schema.Split(';'))
+            {
+                Sql.Execute(this.DbConnection, "CREATE TABLE IF NOT EXISTS " + table);
+            }
             this.DraftSortField = "3";
             this.DraftSortOrder = "ASC";
             this.InitializeComponent();
@@ -492,7 +495,7 @@ namespace TabbedMailer
             this.tabControl1 = new TabControl { Controls = { (this.tabPage1 = new TabPage("Messages to send") { Controls = { this.listViewMessages } }), (this.tabPageDrafts = new TabPage("Drafts") { Controls = { this.listViewDrafts2 } }) } };
             this.panel6 = new Panel { Controls = { this.listViewSendingNow, (this.label1 = new Label { Dock = DockStyle.Top }) } };
 
-            this.splitContainer1 = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
+            this.splitContainer1 = new SplitContainer { Dock = DockStyle.Fill };
             this.splitContainer1.Panel1.Controls.Add(this.groupBar1 = new GroupBar { Dock = DockStyle.Fill });
             this.AddSection(out this.groupBarItem1, out this.groupView1, "E-mail accounts", this.listView1,
                 this.linkLabelAddAccount = this.Link("Add account", (sender, e) => this.Open(new AddEditAccount(this, null))),
