@@ -558,6 +558,7 @@ namespace TabbedMailer
         private ListView List(ListViewColumnSorter sorter, string table, params string[] columns)
         {
             ListView list = new ListView { View = View.Details, FullRowSelect = true, Dock = DockStyle.Fill, CheckBoxes = table != null };
+            list.VisibleChanged += (sender, e) => { list.BeginUpdate(); list.EndUpdate(); };
             list.ItemChecked += (sender, e) => Sql.Execute(this.DbConnection, "UPDATE " + table + " SET Active = @1 WHERE Id = @0", e.Item.Tag, e.Item.Checked ? 1 : 0);
             foreach (string column in columns)
             {
