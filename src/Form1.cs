@@ -463,7 +463,6 @@ namespace TabbedMailer
             this.listViewDownloadSignatures = this.List(this.columnSorter4 = new ListViewColumnSorter(), "Signatures", "Name", "Text", "HTML");
             this.listViewSendingNow = this.List(new ListViewColumnSorter(), null, "Account", "E-mail", "Name", "Group");
             this.listViewSendingHistory = this.List(this.columnSorter5 = new ListViewColumnSorter(), null, "Date", "E-mail", "Subject", "Status");
-            this.listView2.DoubleClick += this.Edit(this.listView2, id => new AddEmailExclusion(this, id));
 
             EventHandler attachments = this.Edit(this.listViewMessages, id => new Attachements(this, id));
             EventHandler deleteAccounts = this.ForSelected(this.listView1, "DELETE FROM Accounts WHERE Id = @0");
@@ -480,7 +479,8 @@ namespace TabbedMailer
             EventHandler exclusionsOff = this.SetActive(this.listView2, "Exclusions", 0);
             this.contextMenuEmailExclusion = this.ShortcutMenu(this.listView2,
                 this.contextMenuEmailExclusionInclude = this.Item("On", exclusionsOn),
-                this.contextMenuEmailExclusionNotInclude = this.Item("Off", exclusionsOff));
+                this.contextMenuEmailExclusionNotInclude = this.Item("Off", exclusionsOff),
+                this.toolStripMenuItem18 = this.Item("Edit", this.Edit(this.listView2, id => new AddEmailExclusion(this, id))));
             this.contextMenuSignatures = this.ShortcutMenu(this.listViewDownloadSignatures,
                 this.contextMenuSignaturesActive = this.Item("Active", this.SetActive(this.listViewDownloadSignatures, "Signatures", 1)),
                 this.contextMenuSignaturesNoActive = this.Item("Not active", this.SetActive(this.listViewDownloadSignatures, "Signatures", 0)),
