@@ -36,8 +36,8 @@ namespace TabbedMailer
         private SplitContainer splitContainer1;
         private Panel panel3;
         private Panel panel4;
-        private ComboBox maxEmailTextBox;
-        private ComboBox minEmailTextBox;
+        private ComboBox maxEmailComboBox;
+        private ComboBox minEmailComboBox;
         private Label label14;
         private Label label15;
         private Button exportButon;
@@ -74,7 +74,7 @@ namespace TabbedMailer
         private ComboBox maxGroupComboBox;
         private ComboBox minCountryComboBox;
         private ComboBox minRelationComboBox;
-        private ComboBox minZodiaComboBox;
+        private ComboBox minZodiacComboBox;
         private ComboBox minBirthComboBox;
         private ComboBox minEntryComboBox;
         private ComboBox maxRelationComboBox;
@@ -102,13 +102,13 @@ namespace TabbedMailer
         {
             this.openFileDialog1 = new OpenFileDialog();
             this.SourceComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { "Comma (,)", "Semicolon (;)", "Tab" }, SelectedIndex = 0 };
-            ComboBox[] columns = { this.minEmailTextBox = new ComboBox(), this.minCityComboBox = new ComboBox(), this.minCityCodeComboBox = new ComboBox(), this.minCountryComboBox = new ComboBox(), this.minStreetComboBox = new ComboBox(),
-                this.minPhoneComboBox = new ComboBox(), this.minRelationComboBox = new ComboBox(), this.minZodiaComboBox = new ComboBox(), this.minBirthComboBox = new ComboBox(), this.minEntryComboBox = new ComboBox() };
+            ComboBox[] columns = { this.minEmailComboBox = new ComboBox(), this.minCityComboBox = new ComboBox(), this.minCityCodeComboBox = new ComboBox(), this.minCountryComboBox = new ComboBox(), this.minStreetComboBox = new ComboBox(),
+                this.minPhoneComboBox = new ComboBox(), this.minRelationComboBox = new ComboBox(), this.minZodiacComboBox = new ComboBox(), this.minBirthComboBox = new ComboBox(), this.minEntryComboBox = new ComboBox() };
             foreach (ComboBox combo in columns)
             {
                 combo.DropDownStyle = ComboBoxStyle.DropDownList;
                 combo.Items.AddRange(new object[] { "(none)", 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 });
-                combo.SelectedIndex = combo == this.minEmailTextBox ? 1 : 0;
+                combo.SelectedIndex = combo == this.minEmailComboBox ? 1 : 0;
             }
             object[] rows = { "Into group", this.comboBox1 = new ComboBox(), "Separator", this.SourceComboBox };
             rows = rows.Concat(Form1.EmailFields.Split(',').Zip(columns, (field, combo) => new object[] { field.Trim() + " column", combo }).SelectMany(row => row))
